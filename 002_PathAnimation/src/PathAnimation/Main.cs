@@ -186,7 +186,7 @@ namespace PathAnimation {
 
         #region Methods implementing ProperytChanged
 
-        private static void OnPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e) {
+        protected static void OnPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e) {
             BaseAnimationUsingPath myBase = d as BaseAnimationUsingPath;
             if (myBase == null)
                 return;
@@ -292,12 +292,11 @@ namespace PathAnimation {
         internal double CalculateDistance(Point A, Point B) {
             return Math.Sqrt(Math.Pow(A.X - B.X, 2) + Math.Pow(A.Y - B.Y, 2));
         }
-        #endregion 
-
-    }
-
-    public class PointAnimationUsingPath : BaseAnimationUsingPath {
-        public override void CreateStory() {
+        /// <summary>
+        /// Creates the storyboard using the properties of '<see cref="BaseAnimationUsingPath"/>' around <paramref name="animation"/>,
+        /// handing <paramref name="addKeyFrame"/> the key time and the point of each point on the flattened path
+        /// </summary>
+        internal void CreateStory(Timeline animation, Action<TimeSpan, Point> addKeyFrame) {
             //Should we make a Story
             if (IsStoryDirty == false)
                 return;
@@ -327,25 +326,61 @@ namespace PathAnimation {
                 return;
             }
 
-            PointAnimationUsingKeyFrames myPointAnimation = new PointAnimationUsingKeyFrames();
-            LinearPointKeyFrame startPoint = new LinearPointKeyFrame();
-            startPoint.KeyTime = TimeSpan.Zero;
-            startPoint.Value = myPaths[0];
-
-            myPointAnimation.KeyFrames.Add(startPoint);
+            addKeyFrame(TimeSpan.Zero, myPaths[0]);
 
             double lastLength = 0;
             for (int i = 0; i < myPaths.Count - 1; i++) {
                 lastLength += CalculateDistance(myPaths[i], myPaths[i + 1]);
                 double ratio = lastLength / TotalLength;
-                LinearPointKeyFrame keyFrame = new LinearPointKeyFrame();
-                keyFrame.KeyTime = new TimeSpan(0, 0, 0, 0, (int)(Duration.TotalMilliseconds * ratio));
-                keyFrame.Value = myPaths[i + 1];
-                myPointAnimation.KeyFrames.Add(keyFrame);
+                addKeyFrame(new TimeSpan(0, 0, 0, 0, (int)(Duration.TotalMilliseconds * ratio)), myPaths[i + 1]);
             }
-            Story.Children.Add(myPointAnimation);
+            Story.Children.Add(animation);
 
             IsStoryDirty = false;
+        }
+        #endregion 
+
+    }
+
+    public class PointAnimationUsingPath : BaseAnimationUsingPath {
+        public override void CreateStory() {
+            PointAnimationUsingKeyFrames myPointAnimation = new PointAnimationUsingKeyFrames();
+            CreateStory(myPointAnimation, (keyTime, point) => {
+                LinearPointKeyFrame keyFrame = new LinearPointKeyFrame();
+                keyFrame.KeyTime = keyTime;
+                keyFrame.Value = point;
+                myPointAnimation.KeyFrames.Add(keyFrame);
+            });
+        }
+    }
+
+    /// <summary>
+    /// Which coordinate of the points along the path a <see cref="DoubleAnimationUsingPath"/> animates its property with
+    /// </summary>
+    public enum PathAnimationSource { X, Y }
+
+    public class DoubleAnimationUsingPath : BaseAnimationUsingPath {
+        /// <summary>
+        /// DependencyProperty that specifies which coordinate of the points along <see cref="BaseAnimationUsingPath.PathGeometry"/> gives the animated value
+        /// </summary>
+        public static readonly DependencyProperty SourceProperty = DependencyProperty.Register("Source", typeof(PathAnimationSource), typeof(DoubleAnimationUsingPath), new PropertyMetadata(PathAnimationSource.X, new PropertyChangedCallback(OnPropertyChanged)));
+
+        /// <summary>
+        /// Gets or sets which coordinate of the points along <see cref="BaseAnimationUsingPath.PathGeometry"/> gives the animated value
+        /// </summary>
+        public PathAnimationSource Source {
+            get { return (PathAnimationSource)GetValue(SourceProperty); }
+            set { SetValue(SourceProperty, value); }
+        }
+
+        public override void CreateStory() {
+            DoubleAnimationUsingKeyFrames myDoubleAnimation = new DoubleAnimationUsingKeyFrames();
+            CreateStory(myDoubleAnimation, (keyTime, point) => {
+                LinearDoubleKeyFrame keyFrame = new LinearDoubleKeyFrame();
+                keyFrame.KeyTime = keyTime;
+                keyFrame.Value = Source == PathAnimationSource.X ? point.X : point.Y;
+                myDoubleAnimation.KeyFrames.Add(keyFrame);
+            });
         }
     }
 }

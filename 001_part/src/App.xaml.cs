@@ -1,0 +1,17 @@
+namespace BuzzOff
+{
+    using System.Windows;
+
+    public partial class App : Application
+    {
+        public App()
+        {
+            InitializeComponent();
+        }
+
+        private void Application_Startup(object sender, StartupEventArgs e)
+        {
+            this.RootVisual = new MainPage();
+        }
+    }
+}
