@@ -61,7 +61,7 @@ namespace BuzzOff
             this.Canvas_Main.Children.Add(this._music);
             this._music.AutoPlay = true;
             this._music.SetSource(this._musicFile.Stream);
-            this._music.MediaEnded += (MediaEnded);
+            this._music.MediaEnded += this.MediaEnded;
         }
 
         public void PlayMusic()
@@ -70,7 +70,7 @@ namespace BuzzOff
             this.Canvas_Main.Children.Add(this._music);
             this._music.AutoPlay = true;
             this._music.SetSource(this._musicFile.Stream);
-            this._music.MediaEnded += (MediaEnded);
+            this._music.MediaEnded += this.MediaEnded;
         }
 
         private void MediaEnded(object sender, RoutedEventArgs e)
@@ -80,7 +80,7 @@ namespace BuzzOff
 
 
         // This occurs for all timed events.  Regularly we check for wing flaps and random eye blinks
-        public void Each_Tick(Object o, EventArgs sender)
+        public void Each_Tick(object sender, EventArgs e)
         {
             if ((this.BuzzyRightWing.Visibility == Visibility.Visible))
             {
@@ -315,7 +315,7 @@ namespace BuzzOff
                         // This denotes an incorrect letter
 
                         // Get the letter's foreground brush.
-                        Brush buttonColor = letter.Foreground;
+                        Brush letterBrush = letter.Foreground;
 
                         Storyboard storyboard = new Storyboard();
                         ColorAnimation animation = new ColorAnimation();
@@ -329,7 +329,7 @@ namespace BuzzOff
                         animation.AutoReverse = true;
 
                         // Set the storyboard's Target to the foreground brush.
-                        Storyboard.SetTarget(animation, buttonColor);
+                        Storyboard.SetTarget(animation, letterBrush);
 
                         // Set the storyboard's Target Property to
                         // the brush's Color property.
@@ -351,9 +351,8 @@ namespace BuzzOff
             {
                 for (int j = 1; j < 6; j++)
                 {
-                    Label letter;
                     string letterName = "R" + i + "C" + j;
-                    letter = (Label)this.Canvas_Game.FindName(letterName);
+                    Label letter = (Label)this.Canvas_Game.FindName(letterName);
                     letter.BorderBrush = new SolidColorBrush(Colors.Transparent);
                 }
             }
@@ -447,8 +446,7 @@ namespace BuzzOff
         {
             if (this._honeySpin)
             {
-                TimeSpan timeSpan = TimeSpan.FromMilliseconds(500);
-                this.Storyboard_HoneySpin.BeginTime = timeSpan;
+                this.Storyboard_HoneySpin.BeginTime = TimeSpan.FromMilliseconds(500);
                 this.Storyboard_HoneySpin.Begin();
                 this._honeySpin = false;
             }
@@ -524,10 +522,10 @@ namespace BuzzOff
             }
 
             double offScreen = -300;
-            this.Buzzy.SetValue(Canvas.LeftProperty, (double)offScreen);
-            this.Sweety.SetValue(Canvas.LeftProperty, (double)offScreen);
-            this.Zinger.SetValue(Canvas.LeftProperty, (double)offScreen);
-            this.Honey.SetValue(Canvas.LeftProperty, (double)offScreen);
+            this.Buzzy.SetValue(Canvas.LeftProperty, offScreen);
+            this.Sweety.SetValue(Canvas.LeftProperty, offScreen);
+            this.Zinger.SetValue(Canvas.LeftProperty, offScreen);
+            this.Honey.SetValue(Canvas.LeftProperty, offScreen);
             
             this.Storyboard_HoneySpin.Stop();
             this.Storyboard_HoneySpin2.Stop();
