@@ -279,10 +279,10 @@ namespace PathAnimation {
                         myPaths.Add(P);
                     }
                 } else if (pathSegment is LineSegment) {
-                    LineSegment myPolyLine = pathSegment as LineSegment;
-                    Length += CalculateDistance(lastPoint, myPolyLine.Point);
-                    lastPoint = myPolyLine.Point;
-                    myPaths.Add(myPolyLine.Point);
+                    LineSegment myLine = pathSegment as LineSegment;
+                    Length += CalculateDistance(lastPoint, myLine.Point);
+                    lastPoint = myLine.Point;
+                    myPaths.Add(myLine.Point);
                 } else
                     throw new Exception("GetIntersectionPoint - unexpected path segment type: " + pathSegment.ToString());
             }
